@@ -1,0 +1,6 @@
+// Swipe direction of NewCameraControl; NA when none.
+public enum DIRECTION {
+	NA,
+	LEFT,
+	RIGHT
+}
