@@ -64,11 +64,11 @@ public struct HSBColor {
 		return new Color(Mathf.Round(color.r * 255) / 255, Mathf.Round(color.g * 255) / 255, Mathf.Round(color.b * 255) / 255, color.a);
 	}
 
-	// As roundColor, and a colour with r, g and b all 0.05 or less becomes black.
+	// As roundColor, and a colour with r, g and b all 0.05 or less becomes black (checked before
+	// rounding, which would lift 0.05 to 13/255).
 	public static Color roundColorBlack(Color color){
-		color = roundColor(color);
 		if(color.r <= 0.05f && color.g <= 0.05f && color.b <= 0.05f)
 			return Color.black;
-		return color;
+		return roundColor(color);
 	}
 }

@@ -18,4 +18,20 @@ public class IntroTests : World
 		Assert.False(SceneManager.share._isOpeningHelp);
 		Assert.True(SceneManager.share._helpBut.activeSelf);
 	}
+
+	// A touch ending or a mouse-up ends the orbit at once; a touch that only begins does not.
+	[Theory]
+	[InlineData(TouchPhase.Ended, false, true)]
+	[InlineData(TouchPhase.Began, true, true)]
+	[InlineData(TouchPhase.Began, false, false)]
+	public void TapEndsIntro(TouchPhase phase, bool mouseUp, bool ends)
+	{
+		MainScene.Build();
+		Frames(5);
+		Engine.SetTouches(new Touch(phase, Vector2.zero, Vector2.zero));
+		if (mouseUp) Engine.SetMouseButtonUp(0);
+		Frames(1);
+		Assert.Equal(ends, !TestRotateCamera.share.enabled);
+		Assert.Equal(ends, CameraControl.share.enabled && EventTouch.share().enabled && SceneManager.share._undoBut.activeSelf);
+	}
 }

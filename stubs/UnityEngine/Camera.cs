@@ -1,4 +1,5 @@
 // Stand-in for the Unity engine: cameras (matrices, screen projection, the render pass) and lights.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
@@ -79,9 +80,10 @@ namespace UnityEngine {
 				RenderTexture t = targetTexture != null ? targetTexture : RenderTexture.screen;
 				Rect r = pixelRect;
 				Color32 bg = Texture.To32(backgroundColor);
-				for (int y = (int)r.yMin; y < (int)r.yMax; y++)
-					for (int x = (int)r.xMin; x < (int)r.xMax; x++)
-						t.pixels[y * t.width + x] = bg;
+				Color32[] px = t.pixels;
+				int w = t.width, x0 = (int)r.xMin, x1 = (int)r.xMax, y1 = (int)r.yMax;
+				for (int y = (int)r.yMin; y < y1 && x1 > x0; y++)
+					Array.Fill(px, bg, y * w + x0, x1 - x0);
 				RenderTexture image = t;
 				foreach (MonoBehaviour m in GetComponents<MonoBehaviour>()) {
 					if (!m.enabled) continue;
