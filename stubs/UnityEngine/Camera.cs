@@ -29,8 +29,6 @@ namespace UnityEngine {
 				return new Rect(x, y, Mathf.Clamp01(rect.xMax) * w - x, Mathf.Clamp01(rect.yMax) * h - y);
 			}
 		}
-		public int pixelWidth => (int)pixelRect.width;
-		public int pixelHeight => (int)pixelRect.height;
 		public float aspect { get { Rect r = pixelRect; return r.width / r.height; } }
 
 		// As Unity, the transform's scale does not affect the view; camera space looks down -z.

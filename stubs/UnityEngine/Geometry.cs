@@ -41,7 +41,6 @@ namespace UnityEngine
 		public Vector3 origin;
 		public Vector3 direction { get { return dir; } set { dir = value.normalized; } }
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; dir = direction.normalized; }
-		public Vector3 GetPoint(float distance) { return origin + dir * distance; }
 	}
 
 	public static class Random

@@ -26,7 +26,6 @@ namespace UnityEngine {
 		public Vector4 GetVector(string propertyName) => vectors.TryGetValue(propertyName, out Vector4 v) ? v : Vector4.zero;
 		public void SetFloat(string propertyName, float value) => floats[propertyName] = value;
 		public float GetFloat(string propertyName) => floats.TryGetValue(propertyName, out float f) ? f : 0;
-		public bool HasProperty(string propertyName) => vectors.ContainsKey(propertyName) || floats.ContainsKey(propertyName);
 	}
 
 	public class Shader : Object {
