@@ -4,7 +4,7 @@ using System.Collections;
 using UnityEngine;
 
 public class iTween : MonoBehaviour {
-	bool rotate, done;
+	bool rotate;
 	Vector3 target;
 	Quaternion fromRot;
 	Vector3 fromPos;
@@ -33,7 +33,7 @@ public class iTween : MonoBehaviour {
 	static void Launch(GameObject go, bool rotate, Vector3 target, float time, string oncomplete) {
 		// A new tween of the same kind replaces a running one, as iTween does.
 		foreach (iTween old in go.GetComponents<iTween>())
-			if (old.rotate == rotate) { old.done = true; Destroy(old); }
+			if (old.rotate == rotate) Destroy(old);
 		iTween t = go.AddComponent<iTween>();
 		t.rotate = rotate;
 		t.target = target;
@@ -44,8 +44,6 @@ public class iTween : MonoBehaviour {
 	}
 
 	void Update() {
-		if (done)
-			return;
 		elapsed += Time.deltaTime;
 		float t = time > 0 ? Mathf.Clamp01(elapsed / time) : 1f;
 		if (rotate)
@@ -54,7 +52,6 @@ public class iTween : MonoBehaviour {
 			transform.position = t < 1 ? Vector3.Lerp(fromPos, target, t) : target;
 		if (t < 1)
 			return;
-		done = true;
 		if (oncomplete != null)
 			gameObject.SendMessage(oncomplete);
 		Destroy(this);

@@ -54,8 +54,7 @@ namespace UnityEngine
 		// Destroys every object and brings the engine back to its starting state.
 		public static void Reset()
 		{
-			for (int i = 0; i < 3 && objects.Count > 0; i++)
-				foreach (GameObject g in objects.ToArray()) Object.DestroyImmediate(g);
+			foreach (GameObject g in objects.ToArray()) Object.DestroyImmediate(g);
 			objects.Clear();
 			components.Clear();
 			clicks.Clear();

@@ -11,8 +11,6 @@ namespace UnityEngine
 		public float yMin { get { return y; } }
 		public float xMax { get { return x + width; } }
 		public float yMax { get { return y + height; } }
-		public Vector2 center { get { return new Vector2(x + width / 2, y + height / 2); } }
-		public bool Contains(Vector2 p) { return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax; }
 		public static bool operator ==(Rect a, Rect b) { return a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height; }
 		public static bool operator !=(Rect a, Rect b) { return !(a == b); }
 		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "(left:{0:F2}, top:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height); }
@@ -46,8 +44,6 @@ namespace UnityEngine
 	public static class Random
 	{
 		static readonly System.Random rnd = new System.Random();
-		public static float value { get { return (float)rnd.NextDouble(); } }
 		public static float Range(float min, float max) { return min + (float)rnd.NextDouble() * (max - min); }
-		public static int Range(int min, int max) { return min < max ? rnd.Next(min, max) : min; }
 	}
 }

@@ -12,12 +12,6 @@ namespace UnityEngine {
 			this.shader = shader;
 			color = Color.white;
 		}
-		public Material(Material source) {
-			shader = source.shader;
-			name = source.name;
-			vectors = new Dictionary<string, Vector4>(source.vectors);
-			floats = new Dictionary<string, float>(source.floats);
-		}
 
 		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
 		public void SetColor(string propertyName, Color value) => vectors[propertyName] = value;
