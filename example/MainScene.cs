@@ -40,7 +40,8 @@ public static class MainScene
 		control.maxZoom = 8;
 		control.yMinLimit = -20;
 		control.yMaxLimit = 80;
-		TestRotateCamera intro = cam.AddComponent<TestRotateCamera>();
+		// The intro turns the pivot that CameraControl turns, so CameraControl takes its angles over.
+		TestRotateCamera intro = focus.AddComponent<TestRotateCamera>();
 		intro.cameraControl = control;
 		intro._PosList = new GameObject[0];
 		PaintMode paint = cam.AddComponent<PaintMode>();
@@ -54,9 +55,9 @@ public static class MainScene
 		paint._colorSelection_15 = Hidden("ColorSelection_15", ui.transform);
 		paint._colorSelection_16 = Hidden("ColorSelection_16", ui.transform);
 		paint._colorSelection_17 = Hidden("ColorSelection_17", ui.transform);
-		paint._brightnessSlider_15 = Slider("BrightnessSlider_15", ui.transform, atlas);
-		paint._brightnessSlider_16 = Slider("BrightnessSlider_16", ui.transform, atlas);
-		paint._brightnessSlider_17 = Slider("BrightnessSlider_17", ui.transform, atlas);
+		paint._brightnessSlider_15 = Slider("BrightnessSlider_15", ui.transform, atlas, cam);
+		paint._brightnessSlider_16 = Slider("BrightnessSlider_16", ui.transform, atlas, cam);
+		paint._brightnessSlider_17 = Slider("BrightnessSlider_17", ui.transform, atlas, cam);
 		Node("CustomColor", ui.transform).AddComponent<UISprite>();
 		paint._paintBut = Node("PaintButton", ui.transform);
 		paint._paintBut.AddComponent<UIButtonTween>();
@@ -109,10 +110,13 @@ public static class MainScene
 	}
 
 	// Slider children: 0 background, 1 "Foreground" with the gradient atlas, 2 the custom tint, 3 the thumb.
-	static GameObject Slider(string name, Transform parent, UIAtlas atlas)
+	// Each change is sent to PaintMode on the receiver.
+	static GameObject Slider(string name, Transform parent, UIAtlas atlas, GameObject receiver)
 	{
 		GameObject slider = Hidden(name, parent);
-		slider.AddComponent<UISlider>();
+		UISlider control = slider.AddComponent<UISlider>();
+		control.eventReceiver = receiver;
+		control.functionName = "OnSliderChange_Brightness";
 		Node("Background", slider.transform);
 		Node("Foreground", slider.transform).AddComponent<UISprite>().atlas = atlas;
 		Node("ForegroundCustom", slider.transform).AddComponent<UISprite>();

@@ -19,7 +19,8 @@ public class IntroTests : World
 		Assert.True(SceneManager.share._helpBut.activeSelf);
 	}
 
-	// A touch ending or a mouse-up ends the orbit at once; a touch that only begins does not.
+	// A touch ending or a mouse-up ends the orbit at once, mid-orbit too, and the view is kept at
+	// distance 5; a touch that only begins does not.
 	[Theory]
 	[InlineData(TouchPhase.Ended, false, true)]
 	[InlineData(TouchPhase.Began, true, true)]
@@ -27,11 +28,15 @@ public class IntroTests : World
 	public void TapEndsIntro(TouchPhase phase, bool mouseUp, bool ends)
 	{
 		MainScene.Build();
-		Frames(5);
+		Frames(90);
 		Engine.SetTouches(new Touch(phase, Vector2.zero, Vector2.zero));
 		if (mouseUp) Engine.SetMouseButtonUp(0);
 		Frames(1);
+		Vector3 view = Camera.main.transform.position;
 		Assert.Equal(ends, !TestRotateCamera.share.enabled);
 		Assert.Equal(ends, CameraControl.share.enabled && EventTouch.share().enabled && SceneManager.share._undoBut.activeSelf);
+		Frames(30);
+		Assert.Equal(ends, Vector3.Distance(view, Camera.main.transform.position) < 0.01f);
+		Assert.Equal(5, Camera.main.transform.position.magnitude, 3);
 	}
 }

@@ -29,11 +29,10 @@ public class PaintTests : World
 
 	static bool Marked(int i) { return P._colorButtons[i].transform.FindChild("Selected").gameObject.activeSelf; }
 
-	// As the slider does: value set, then the message to the camera.
+	// The thumb moved: the slider tells PaintMode.
 	static void Bright(float v)
 	{
 		Slider.sliderValue = v;
-		Camera.main.SendMessage("OnSliderChange_Brightness", v);
 	}
 
 	static void Preset(string tag)
@@ -129,8 +128,10 @@ public class PaintTests : World
 	{
 		Ready();
 		P.init();
+		Assert.Equal(Color.white, Paint);
+		Assert.Equal(0, Slider.sliderValue);
 		Preset("redColor");
-		Assert.Equal(Color.red, Paint);
+		Near(new Color(0.55f, 0, 0), Paint);
 		Assert.Equal("gradient-red", P._brightnessSlider.transform.FindChild("Foreground").GetComponent<UISprite>().spriteName);
 		Assert.True(Marked(1));
 		Assert.False(Marked(0) || Marked(8));
@@ -184,13 +185,16 @@ public class PaintTests : World
 	}
 
 	[Fact]
-	public void InitResetsToWhite()
+	public void InitResetsToWhiteGrey()
 	{
 		Ready();
 		Preset("redColor");
 		Bright(0);
 		P.init();
-		Assert.Equal(Color.white, Paint);
+		// A grey at the brightness the thumb shows, in white's 0.7..1.
+		float grey = 1 - 0.3f * Slider.sliderValue;
+		Near(new Color(grey, grey, grey), Paint);
+		Assert.Equal(0.667f, Slider.sliderValue, 3);
 		Assert.Equal(-1, P.indexColor);
 		for (int i = 0; i < 9; i++) Assert.False(Marked(i));
 	}

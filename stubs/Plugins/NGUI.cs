@@ -24,7 +24,19 @@ public class UIAtlas : MonoBehaviour {
 }
 
 public class UISlider : MonoBehaviour {
-	public float sliderValue = 1f;
+	public GameObject eventReceiver;
+	public string functionName = "OnSliderChange";
+	float rawValue = 1f;
+	// Clamped to 0..1; a change is sent to the receiver with the new value.
+	public float sliderValue {
+		get { return rawValue; }
+		set {
+			float val = Mathf.Clamp01(value);
+			if (val == rawValue) return;
+			rawValue = val;
+			if (eventReceiver != null && !string.IsNullOrEmpty(functionName)) eventReceiver.SendMessage(functionName, val);
+		}
+	}
 }
 
 public class UIButtonTween : MonoBehaviour {
