@@ -47,6 +47,23 @@ public static class MainScene
 		PaintMode paint = cam.AddComponent<PaintMode>();
 		paint.paintFromNative = true;
 		cam.AddComponent<Scratch>();
+		// The multi-view capture: renders the virtual camera at each of the rig's four view points.
+		MultiViewsCapture capture = cam.AddComponent<MultiViewsCapture>();
+		capture.virtualCam = Node("VirtualCamera", null).AddComponent<Camera>();
+		capture.virtualCam.enabled = false;
+		capture.virtualLight = Node("VirtualLight", null).AddComponent<Light>();
+		capture.virtualLight.enabled = false;
+		MyMultiSelection rig = Node("CaptureRig", null).AddComponent<MyMultiSelection>();
+		rig._targetPoint1 = Node("AimPoint1", rig.transform);
+		rig._targetPoint2 = Node("AimPoint2", rig.transform);
+		capture.viewTransforms = new Transform[4];
+		for (int i = 0; i < 4; i++) {
+			GameObject view = Node("ViewPoint" + i, rig.transform);
+			view.transform.localPosition = new Vector3(i < 2 ? -3 : 3, 2, i % 2 == 0 ? -3 : 3);
+			rig._gos.Add(view);
+			capture.viewTransforms[i] = view.transform;
+		}
+		capture._multiSelection = rig;
 
 		GameObject ui = Node("UI", null);
 		UIAtlas atlas = Node("Atlas", ui.transform).AddComponent<UIAtlas>();

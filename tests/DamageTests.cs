@@ -141,25 +141,8 @@ public class DamageTests : World
 	public void MultiViewCapture()
 	{
 		Scene();
-		GameObject rig = new GameObject("Rig");
-		MyMultiSelection select = rig.AddComponent<MyMultiSelection>();
-		select._targetPoint1 = new GameObject("T1");
-		select._targetPoint2 = new GameObject("T2");
-		for (int i = 0; i < 4; i++) {
-			GameObject view = new GameObject("V" + i);
-			view.transform.parent = rig.transform;
-			view.transform.localPosition = new Vector3(i < 2 ? -3 : 3, 2, i % 2 == 0 ? -3 : 3);
-			select._gos.Add(view);
-		}
-		select._targetPoint1.transform.parent = select._targetPoint2.transform.parent = rig.transform;
-		GameObject cam = new GameObject("VirtualCam");
-		MultiViewsCapture capture = Camera.main.gameObject.AddComponent<MultiViewsCapture>();
-		capture.virtualCam = cam.AddComponent<Camera>();
-		capture.virtualCam.enabled = false;
-		capture.virtualLight = cam.AddComponent<Light>();
-		capture.viewTransforms = select._gos.Select(g => g.transform).ToArray();
-		capture._multiSelection = select;
-		Engine.Frame();
+		MultiViewsCapture capture = MultiViewsCapture.share();
+		MyMultiSelection select = capture._multiSelection;
 		Light main = GameObject.FindGameObjectWithTag("MainLight").light;
 		int before = -1;
 		string[] names = null;
@@ -167,16 +150,25 @@ public class DamageTests : World
 			before = Directory.GetFiles(".").Length;
 			HeatMap.share().LoadHeatMapMaterial();
 		}, HeatMap.share().LoadNormalMaterial, o => names = ((ArrayList)o).Cast<string>().ToArray());
-		Assert.Equal(new Vector3(2, 2, 2), rig.transform.localScale);
+		Assert.Equal(new Vector3(2, 2, 2), select.transform.localScale);
 		Assert.True(Vector3.Angle(select._gos[3].transform.rotation * Vector3.forward, -select._gos[3].transform.position) < 1);
 		Assert.False(main.enabled);
 		Assert.True(capture.virtualLight.enabled);
 		Frames(10);
 		Assert.Equal(views, names);
 		Assert.Equal(4, before);
-		Assert.All(names, n => Assert.Equal(32, StbImageSharp.ImageResult.FromMemory(File.ReadAllBytes(n)).Width));
+		Assert.All(names, n => {
+			StbImageSharp.ImageResult image = StbImageSharp.ImageResult.FromMemory(File.ReadAllBytes(n));
+			Assert.Equal((32, 24), (image.Width, image.Height));
+		});
 		Assert.True(main.enabled && !capture.virtualLight.enabled);
 		Assert.NotSame(HeatMap.share().mat_HeatMap, R("lamp_DTaSI").sharedMaterial);
+		// The same car again, on the rig as the first capture fitted it.
+		names = null;
+		capture.DoCaptureWithGameObject(16, 12, SceneManager.share._car, "again_", null, null, o => names = ((ArrayList)o).Cast<string>().ToArray());
+		Frames(10);
+		Assert.Equal(views.Select(v => "again_" + v), names);
+		Assert.All(names, n => Assert.True(File.Exists(n)));
 	}
 
 	[Fact]
