@@ -191,9 +191,7 @@ public class Scratch : MonoBehaviour {
 				} else {
 					Color color2 = source.GetPixel (i, j);
 					Color colorDes =destination.GetPixel (x, y);
-					// Color components are floats, so these values are far above 1 and the mask
-					// alpha scales the blend well past the usual 0..1 range.
-					Color colorMask = new Color (100,100,100,255);
+					Color colorMask = new Color32 (100,100,100,255);
 					color = blendColor (color2, colorDes, colorMask);
 				}
 				destination.SetPixel(x,y, color);

@@ -177,8 +177,8 @@ public class TextureUtils{
 	}
 	
 	/// <summary>
-	/// Takes its size from the base texture but copies only the second texture's pixels; base
-	/// pixels are never used, and indices past the copy texture stay at default zero colour.
+	/// Takes its size from the base texture and lays the copy texture over it by the copy's alpha:
+	/// the base shows where the copy is transparent; indices past the copy texture stay at zero colour.
 	/// </summary>
 	public static Texture2D CombineTextures (Texture2D aBaseTexture, Texture2D aToCopyTexture)
 	{
@@ -191,7 +191,7 @@ public class TextureUtils{
 		int length = baseColors.Length;
 		for (int i = 0; i < length; i++) {			
 			if(i < copyColors.Length){
-				resultColors [i] = copyColors [i];
+				resultColors [i] = Color.Lerp (baseColors [i], copyColors [i], copyColors [i].a);
 			}			
 		}		
 		texture.SetPixels (resultColors);		

@@ -79,9 +79,13 @@ public class DamageTests : World
 		Assert.Empty(Levels("hood_DaS"));
 		int dragged = scratch.realChanges.Count;
 		Assert.True(dragged > 0);
-		scratch.drawScratch(brush, car, null, Vector3.zero, OnScreen("hood_DaS", 0.65f, 0.3f));
-		Assert.Equal(0, car.GetPixel(52, 51).a);
-		Assert.NotEqual(0, car.GetPixel(40, 30).a);
+		// A tap blends its source over the car by the source's alpha: 0.8, 0.3, 0.1 at 0.5 over 0.2 grey.
+		Texture2D spot = new Texture2D(8, 8);
+		spot.SetPixels(Enumerable.Repeat(new Color(0.8f, 0.3f, 0.1f, 0.5f), 64).ToArray());
+		car.SetPixels(Enumerable.Repeat(new Color(0.2f, 0.2f, 0.2f, 1), 64 * 64).ToArray());
+		scratch.drawScratch(spot, car, null, Vector3.zero, OnScreen("hood_DaS", 0.65f, 0.3f));
+		Assert.True(((Vector4)car.GetPixel(52, 51) - new Vector4(0.5f, 0.25f, 0.15f, 0)).magnitude < 0.01f, car.GetPixel(52, 51).ToString());
+		Assert.Equal(1, car.GetPixel(40, 30).a);
 		Assert.Equal(new[] {18, 23, 24}, Levels("hood_DaS").Keys.Cast<int>().OrderBy(k => k));
 		Assert.All(Levels("hood_DaS").Values.Cast<int>(), l => Assert.Equal(3, l));
 		Assert.Equal(new Color32(255, 0, 0, 0), GameObject.Find("hood_DaS").GetComponent<MeshFilter>().mesh.colors32[23]);

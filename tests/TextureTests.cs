@@ -52,7 +52,8 @@ public class TextureTests : World
 		Texture2D d = T(2, r, r);
 		TextureUtils.DrawTexture(ref d, u);
 		Is(d, r, k);
-		Is(TextureUtils.CombineTextures(T(2, w, w, w, w), T(2, r, b)), r, b, clear, clear);
+		// The copy over the base by the copy's alpha: opaque wins, transparent keeps the base.
+		Is(TextureUtils.CombineTextures(T(2, w, w, w, w), T(2, r, clear)), r, w, clear, clear);
 	}
 
 	[Fact]

@@ -97,6 +97,7 @@ public class ToolTests : World
 		Frames(2);
 		m = TextureTests.Jpg("car_layout_blank.png");
 		Assert.Equal((856, 640), (m.Width, m.Height));
+		TextureTests.Px(m, 400, 300, Color.red);
 		Engine.Click("Next");
 		Frames(1);
 		Assert.Equal(180f, g.camCtrl.x);
