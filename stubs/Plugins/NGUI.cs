@@ -34,7 +34,7 @@ public class UISlider : MonoBehaviour {
 			float val = Mathf.Clamp01(value);
 			if (val == rawValue) return;
 			rawValue = val;
-			if (eventReceiver != null && !string.IsNullOrEmpty(functionName)) eventReceiver.SendMessage(functionName, val);
+			if (eventReceiver != null) eventReceiver.SendMessage(functionName, val);
 		}
 	}
 }
