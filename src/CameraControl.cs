@@ -54,8 +54,8 @@ public class CameraControl : MonoBehaviour
 		zoomSpeed = 0.5f;
 		isRotate = true;
 		
-		x = _focusPoint.eulerAngles.x;
-		y = _focusPoint.eulerAngles.y;
+		x = _focusPoint.eulerAngles.y;
+		y = _focusPoint.eulerAngles.x;
 		
 		// Exact-width checks; any other width keeps the defaults.
 		if( Screen.width == 480) {
@@ -82,14 +82,13 @@ public class CameraControl : MonoBehaviour
 		EventTouch.share().eventTouchMultiTouchEnded += eventTouchMultiTouchEnded;
 	}
 
-	/// <summary>
-	/// Only the moved and ended handlers are removed, while EnableRotate also adds began and the
-	/// multi-touch handlers.
-	/// </summary>
 	void OnDestroy()
 	{
+		EventTouch.share().eventTouchBegan -= eventTouchBegan;
 		EventTouch.share().eventTouchMoved -= eventTouchMoved;
 		EventTouch.share().eventTouchEnded -= eventTouchEnded;
+		EventTouch.share().eventTouchMultiTouchBegan -= eventTouchMultiTouchBegan;
+		EventTouch.share().eventTouchMultiTouchEnded -= eventTouchMultiTouchEnded;
 	}
 	
 	public void eventTouchMultiTouchEnded(EventTouch e){
@@ -226,9 +225,9 @@ public class CameraControl : MonoBehaviour
 		// Once the slerp gets close enough after RotateTo, the stored method is sent once to the
 		// target.
 		if( !isComplete ){
-			Vector3 delta = _focusPoint.rotation.eulerAngles - rotation.eulerAngles;
-			Debug.Log("Rotate distance: "+delta.sqrMagnitude);
-			if( delta.sqrMagnitude < 0.04 ){
+			float delta = Quaternion.Angle(_focusPoint.rotation, rotation);
+			Debug.Log("Rotate distance: "+delta);
+			if( delta < 0.2f ){
 				Debug.Log("Rotate complete");
 				isComplete = true;
 				if( target != null ){

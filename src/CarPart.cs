@@ -167,7 +167,7 @@ public class CarPart
 		float futherest = 0;
 		float bottom = 0;
 		// The first meshed child seeds bottom and bound. Later children replace bottom only when
-		// they sit lower.
+		// they sit lower, and every one adds to bound.
 		bool first = true;
 		Box bound = new Box();
 		for(int i = 0; i < childCount; ++i)
@@ -190,9 +190,9 @@ public class CarPart
 					bottom = scp.bottom;
 					bound = MeshUtils.GetBoundingBox(mesh);
 				}	
-				else if( bottom > scp.bottom)
+				else
 				{
-					bottom = scp.bottom;
+					bottom = Mathf.Min(bottom, scp.bottom);
 					bound += MeshUtils.GetBoundingBox(mesh);
 				}
 			}

@@ -132,16 +132,15 @@ public class HeatMap : MonoBehaviour
 
 		foreach (MeshRenderer item in tranformCar) {
 
-			// Reading item.materials gives the renderer its own material instances, unlike the
-			// sharedMaterial path below.
-			if(item.materials.Length > 1)
+			// The shared materials are read, so no material instances are made only to be replaced.
+			if(item.sharedMaterials.Length > 1)
 			{
-				Material[] materials = item.materials;
-				for(int i=0;i<item.materials.Length;i++)
+				Material[] materials = item.sharedMaterials;
+				for(int i=0;i<item.sharedMaterials.Length;i++)
 				{
 					materials[i] = mat_HeatMap;
 				}
-				item.materials = materials;
+				item.sharedMaterials = materials;
 			}
 			else
 			{

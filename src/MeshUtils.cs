@@ -121,9 +121,7 @@ public class MeshUtils {
 		int vertexCount = mesh.vertexCount;
 		for (int i = 0; i < mesh.vertexCount; i++) {
 			float d  = (pos - vertices[i]).magnitude;
-			// Zero doubles as "unset", so a vertex exactly at pos is skipped whenever a later
-			// vertex is closer than the current value.
-			if (distance == 0 || distance > d) {
+			if (i == 0 || distance > d) {
 				distance = d;
 			}
 		}

@@ -14,14 +14,15 @@ public class MyMultiSelection : MonoBehaviour
 			// refit the rig.
 			if(value != null && _targetPoint != value)
 			{
-				// The bounds start at the origin with zero size, so the origin always lies inside
-				// the union even when the mesh does not reach it.
+				// The first mesh's bounds replace this empty start, so the origin is not taken in.
 				Bounds totalBounds = new Bounds(Vector3.zero, Vector3.zero);
 				MeshFilter[] meshFilters = value.transform.GetComponentsInChildren<MeshFilter>();
 				foreach(MeshFilter mf in meshFilters)
 				{
 					// This uses mesh-local bounds with no child transforms, and the result is
 					// scaled only by the root's x scale.
+					if(mf == meshFilters[0])
+						totalBounds = mf.sharedMesh.bounds;
 					totalBounds.Encapsulate(mf.sharedMesh.bounds);
 				}
 				Vector3 bbsize = totalBounds.size;

@@ -54,8 +54,8 @@ public class NewCameraControl : MonoBehaviour {
 		EventTouch.share ().eventSwipeRight += new EventTouch.EventTouchDelegate (eventSwipeRight);
 		isRotate = true;
 		isTranslate = false;
-		x = _focusPoint.eulerAngles.x;
-		y = _focusPoint.eulerAngles.y;
+		x = _focusPoint.eulerAngles.y;
+		y = _focusPoint.eulerAngles.x;
 		m_TranslateRange = 0.0f;
 		var_TranslateRange = 1.0f;
 		camDir = DIRECTION.NA;
@@ -221,7 +221,7 @@ public class NewCameraControl : MonoBehaviour {
 						isRotate = true;
 					}else if(_focusPoint.eulerAngles.y > 180 && _focusPoint.eulerAngles.y <= 360){
 						float dor = Vector3.Dot(transform.right, Vector3.right);
-						if(dor == -1){
+						if(Mathf.Abs(dor + 1) < 0.0001f){
 							isTranslate = true;
 							isRotate = false;
 						}else{
@@ -270,11 +270,12 @@ public class NewCameraControl : MonoBehaviour {
 		}
 
 		if (!isComplete) {
-			Vector3 dis = (_focusPoint.rotation.eulerAngles - rotation.eulerAngles); 
-			Debug.Log("Rotate distance: " + dis.sqrMagnitude);
-			// The check compares raw Euler angles, so the same orientation stated with angles that
-			// differ by 360 may never count as complete.
-			if ((dis).sqrMagnitude < 0.04)
+			// The focus point turns towards the yaw that RotateTo set, at the slerp speed of this class.
+			rotation = Quaternion.Euler(y, x, 0);
+			_focusPoint.rotation = Quaternion.Slerp(_focusPoint.rotation, rotation, Time.deltaTime * rotateSpeed2);
+			float dis = Quaternion.Angle(_focusPoint.rotation, rotation);
+			Debug.Log("Rotate distance: " + dis);
+			if (dis < 0.2f)
 			{
 				Debug.Log("Rotate complete");
 				isComplete = true;
@@ -286,8 +287,7 @@ public class NewCameraControl : MonoBehaviour {
 	GameObject target;
 	string methodName;
 	/// <summary>
-	/// Only the target yaw is stored here; the rotation waits on UpdateInputFarMode, which aims at
-	/// pitch y with zero yaw, so the check may not pass for a nonzero _x.
+	/// Only the target yaw is stored here; Update turns the focus point to it, then sends the message.
 	/// </summary>
 	public void RotateTo (float _x, GameObject _target, string _methodName)
 	{

@@ -269,8 +269,17 @@ public class PhotoGuideCapture : MonoBehaviour {
 		}
 	}
 	
+	// Each run starts again from the first preset.
 	void OnCaptureAll() {
+		viewIndex = 0;
+		transform.position = viewTransforms[0].position;
+		transform.rotation = viewTransforms[0].rotation;
 		captureAllMode = true;
+	}
+
+	// In capture-all mode each file also names its view, so the views do not overwrite each other.
+	string ViewSuffix() {
+		return captureAllMode ? "_" + view_names[viewIndex] : "";
 	}
 
 	void OnCapture() {
@@ -294,7 +303,7 @@ public class PhotoGuideCapture : MonoBehaviour {
 				                                                         addBackground_width, addBackground_height,
 				                                                         addBackground_Color, underTexture);
 			}
-			TextureUtils.SaveTextureToFile(movingObj.name + ".png", underTexture);
+			TextureUtils.SaveTextureToFile(movingObj.name + ViewSuffix() + ".png", underTexture);
 		}
 	}
 
@@ -336,7 +345,7 @@ public class PhotoGuideCapture : MonoBehaviour {
 			Texture2D image = TextureUtils.CaptureScreenShot(layoutTexture.width, layoutTexture.height, camera);
 			Texture2D captureTex = TextureUtils.CombineTextures(image, layoutTexture);
 			captureTex = TextureUtils.Convert2TextureRGBA32(captureTex, pattern, table);
-			string fileName =  movingObj.name + "_" + layoutTexture.name + ".png";
+			string fileName =  movingObj.name + "_" + layoutTexture.name + ViewSuffix() + ".png";
 			TextureUtils.SaveTextureToFile(fileName, captureTex);
 		}
 	}

@@ -91,8 +91,8 @@ public class Scratch : MonoBehaviour {
 				_pixelUVcoord = hit.textureCoord;
 				_pixelUVcoord.y = _pixelUVcoord.y;
 				// Recording must happen before drawPoint, because record reads the pixels as they
-				// were before painting.
-				changes.AddRange(record(des, source.width/2 + 20, _pixelUVcoord, hit.collider.gameObject,databaseCheckTriangleScratch,database));
+				// were before painting. The circle reaches the corners of the square stamp.
+				changes.AddRange(record(des, (int)(source.width/2 * Mathf.Sqrt(2)) + 1, _pixelUVcoord, hit.collider.gameObject,databaseCheckTriangleScratch,database));
 				drawPoint(_pixelUVcoord, source, des, null, source.width/2);
 			}	
 		}else{
@@ -121,7 +121,7 @@ public class Scratch : MonoBehaviour {
 				}
 				// All pixels along the stroke are recorded in one pass before any are painted, so
 				// overlapping stamps never record already-painted colours.
-				changes.AddRange(record(des, mask!=null?mask.width/2:radius, hit.textureCoord, hit.collider.gameObject, null, null));
+				changes.AddRange(record(des, mask!=null?mask.width/2:(int)(radius * Mathf.Sqrt(2)) + 1, hit.textureCoord, hit.collider.gameObject, null, null));
 			}
 			
 			for(int i = 0; i < hitDistance; i++){
@@ -172,12 +172,10 @@ public class Scratch : MonoBehaviour {
 		int beginY = row - radius;
 		int endY = row + radius;
 		for(int x = beginX, i = 0; x <= endX; x++, i++){
-			// Lets x equal width, one past the last column; what GetPixel does there depends on
-			// the texture wrap mode.
-			if(x < 0 || x > destination.width)
+			if(x < 0 || x >= destination.width)
 				continue;
 			for(int y = beginY, j = 0; y <= endY; y++, j++){
-				if(y < 0 || y > destination.height)
+				if(y < 0 || y >= destination.height)
 					continue;	
 				
 				if(mask!=null && Vector2.Distance(new Vector2(col,row),new Vector2(x,y)) > radius)
@@ -226,10 +224,10 @@ public class Scratch : MonoBehaviour {
 		int beginY = row - radius;
 		int endY = row + radius;
 		for(int x = beginX, i = 0; x <= endX; x++, i++){
-			if(x < 0 || x > tex.width)
+			if(x < 0 || x >= tex.width)
 				continue;
 			for(int y = beginY, j = 0; y <= endY; y++, j++){
-				if(y < 0 || y > tex.height)
+				if(y < 0 || y >= tex.height)
 					continue;
 				
 				if(Vector2.Distance(new Vector2(col,row),new Vector2(x,y)) > radius)

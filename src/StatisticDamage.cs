@@ -104,7 +104,9 @@ public class StatisticDamage : MonoBehaviour {
 				}else if(_levelSecond.tag == "LightGlass" || _levelSecond.tag == "Glass" || _levelSecond.tag == "GlassBlack"){
 					scratchPercent = 0;
 					Hashtable tableLevel = (Hashtable)SceneManager.share._hashLevel[_levelSecond.name];
-					// Unlike Body and Grid, a missing level table here is not skipped and throws.
+					if(tableLevel == null){
+						continue;
+					}
 					foreach(DictionaryEntry q in tableLevel){
 						increaseDent(Dent, q, 3, "HIGH");
 					}
@@ -146,7 +148,7 @@ public class StatisticDamage : MonoBehaviour {
 	
 	/// <summary>
 	/// Share of sampled texels with zero alpha, taken to be scratched, over all triangles of the
-	/// part; corner texels are counted as well as interior ones.
+	/// part; a corner texel outside its triangle is counted as well as the interior ones.
 	/// </summary>
 	public float ScratchPercent(Transform t){
 		carTextureW = _sceneManager.carTexture.width;
@@ -174,9 +176,12 @@ public class StatisticDamage : MonoBehaviour {
 			int boundary_top = (int)Mathf.Max(a.y, (int)Mathf.Max(b.y, c.y));
 			
 			
-			_arrayColorchange.Add(carTexture.GetPixel((int)a.x, (int)a.y));
-			_arrayColorchange.Add(carTexture.GetPixel((int)b.x, (int)b.y));
-			_arrayColorchange.Add(carTexture.GetPixel((int)c.x, (int)c.y));
+			if(!insideTriangle(a, b, c, new Vector2((int)a.x, (int)a.y)))
+				_arrayColorchange.Add(carTexture.GetPixel((int)a.x, (int)a.y));
+			if(!insideTriangle(a, b, c, new Vector2((int)b.x, (int)b.y)))
+				_arrayColorchange.Add(carTexture.GetPixel((int)b.x, (int)b.y));
+			if(!insideTriangle(a, b, c, new Vector2((int)c.x, (int)c.y)))
+				_arrayColorchange.Add(carTexture.GetPixel((int)c.x, (int)c.y));
 			
 			for(int j = boundary_left; j <= boundary_right; j++){
 				for(int k = boundary_bottom; k <= boundary_top; k++){
@@ -206,9 +211,9 @@ public class StatisticDamage : MonoBehaviour {
 	}
 	
 	public bool insideTriangle(Vector2 a, Vector2 b, Vector2 c, Vector2 p){
-		// Requires all three edge areas to be non-negative, so only triangles wound one way in UV
-		// space count any interior pixels.
-		return (area2(a,b,p) >= 0 && area2(b,c,p) >= 0 && area2(c,a,p) >= 0);
+		// All three edge areas share one sign, whichever way the triangle is wound in UV space.
+		return (area2(a,b,p) >= 0 && area2(b,c,p) >= 0 && area2(c,a,p) >= 0)
+			|| (area2(a,b,p) <= 0 && area2(b,c,p) <= 0 && area2(c,a,p) <= 0);
 	}
 	
 }

@@ -22,16 +22,21 @@ public class TGALoader : MonoBehaviour {
 			short height = r.ReadInt16();
 			byte bitDepth = r.ReadByte();
 			byte descriptor = r.ReadByte();
+			// The image ID and any colour map come before the pixel data.
+			r.BaseStream.Seek(idLength + (colorMapType == 1 ? colorMapLength * ((colorMapDepth + 7) / 8) : 0), SeekOrigin.Current);
 			
-			// Unsupported image types are only logged; decoding still goes ahead.
+			// Unsupported image types are logged and give no texture.
 			if(imageType==0){
 				Debug.Log("Unsupported TGA file! No image data");
+				return null;
 			}else{
 				if(imageType == 3|imageType == 11){
 					Debug.Log("Unsupported TGA file! Not truecolor");
+					return null;
 				}else{
-					if(imageType == 9|imageType == 10){
+					if(imageType == 1|imageType == 9|imageType == 10){
 						Debug.Log("Unsupported TGA file! Colormapped");
+						return null;
 					}
 				}
 			}

@@ -101,10 +101,13 @@ public class DamageTests : World
 		UndoSystem._history.Clear();
 		Scratch scratch = Camera.main.GetComponent<Scratch>();
 		Vector3 tap = OnScreen("hood_DaS", 0.1f, 0.05f);
-		scratch.drawScratch(scratch._textureMask, new Texture2D(256, 256), null, Vector3.zero, tap);
+		Texture2D first = new Texture2D(256, 256), second = new Texture2D(256, 256);
+		scratch.drawScratch(scratch._textureMask, first, null, Vector3.zero, tap);
 		Assert.Empty(UndoSystem._history);
-		scratch.drawScratch(new Texture2D(256, 256), new Texture2D(256, 256), null, Vector3.zero, tap);
-		Assert.True(((ArrayList)((object[])UndoSystem._history[0])[0]).Count > 30000);
+		scratch.drawScratch(new Texture2D(256, 256), second, null, Vector3.zero, tap);
+		// Every painted pixel (alpha 0) is kept for undo, the corners of the square stamp too.
+		int painted = first.GetPixels().Concat(second.GetPixels()).Count(p => p.a == 0);
+		Assert.Equal(painted, ((ArrayList)((object[])UndoSystem._history[0])[0]).Count);
 		Assert.Single(UndoSystem._history);
 		Assert.Empty(scratch.realChanges);
 		Assert.Empty(scratch.newChanges);
@@ -125,6 +128,12 @@ public class DamageTests : World
 		Assert.Equal(new[] {4f, 4f, 8f, 100f}, new[] {hood["Dent"]["LOW"], hood["Dent"]["MED"], hood["Dent"]["HIGH"], hood["Scratch"]}.Select(t => (float)t));
 		Assert.Equal(0f, (float)Entry(o, "grille_D")["Scratch"]);
 		Assert.Equal(new[] {255, 255, 255}, new[] {"R", "G", "B"}.Select(c => (int)o["Color"][c]));
+		// An 8x8 scratch inside the first cell: the texels inside its triangles count, whichever way they are wound.
+		Color[] px = Enumerable.Repeat(Color.white, 64 * 64).ToArray();
+		for (int i = 4; i < 12; i++)
+			for (int j = 4; j < 12; j++) px[j * 64 + i] = Color.clear;
+		SceneManager.share.carTexture.SetPixels(px);
+		Assert.InRange((float)Entry(Statistic(), "hood_DaS")["Scratch"], 1f, 2f);
 	}
 
 	[Fact]
@@ -133,10 +142,13 @@ public class DamageTests : World
 		Scene();
 		Hashtable levels = Levels("window_DTaSI");
 		levels[0] = 1; levels[1] = 2; levels[2] = 3;
+		// A part without a level table is left out.
+		SceneManager.share._hashLevel.Remove("lamp_DTaSI");
 		PaintMode.share()._currColor = Color.red;
 		PaintMode.share()._brightness = 0.5f;
 		JObject o = Statistic();
 		JToken dent = Entry(o, "window_DTaSI")["Dent"];
+		Assert.Equal(3, o["Statistic"].Count());
 		Assert.Equal(new[] {0f, 0f, 4f}, new[] {"LOW", "MED", "HIGH"}.Select(l => (float)dent[l]));
 		Assert.Equal(new[] {128, 0, 0}, new[] {"R", "G", "B"}.Select(c => (int)o["Color"][c]));
 	}

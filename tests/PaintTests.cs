@@ -81,6 +81,22 @@ public class PaintTests : World
 		Assert.False(EventTouch.share().enabled);
 	}
 
+	// The yaw and pitch are taken from the focus point, so the camera starts without a turn.
+	[Fact]
+	public void CameraControlStartsAtTheFocusAngles()
+	{
+		Transform focus = new GameObject("focus").transform;
+		focus.eulerAngles = new Vector3(10, 30, 0);
+		GameObject cam = new GameObject("cam");
+		cam.SetActive(false);
+		cam.transform.SetParent(focus, false);
+		cam.AddComponent<EventTouch>();
+		cam.AddComponent<CameraControl>()._focusPoint = focus;
+		cam.SetActive(true);
+		Frames(5);
+		Assert.True(Quaternion.Angle(Quaternion.Euler(10, 30, 0), focus.rotation) < 0.01f);
+	}
+
 	// Fingers apart pull the camera in up to minZoom; together push it out to maxZoom.
 	[Theory]
 	[InlineData(300)]

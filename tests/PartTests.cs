@@ -44,8 +44,7 @@ public class PartTests : World
 	{
 		Mesh m = new Mesh { vertices = new[] { Y(0), Y(3), Y(2), Y(-1) } };
 		Assert.Equal(1.5f, MeshUtils.GetDistanceToMesh(Vector3.zero, m));
-		// 0 counts as unset: the vertex at pos is passed over.
-		Assert.Equal(1, MeshUtils.GetMinDistanceToMesh(Vector3.zero, m));
+		Assert.Equal(0, MeshUtils.GetMinDistanceToMesh(Vector3.zero, m));
 		Assert.Equal(3, MeshUtils.GetMinDistanceToMesh(Y(6), m));
 		Assert.Equal(3, MeshUtils.GetMaxDistanceToMesh(Vector3.zero, m));
 		Assert.Equal(-1, MeshUtils.GetLowestVertex(m));

@@ -56,6 +56,18 @@ public class SceneTests : World
 		Assert.Equal(9 - 1.3f, key.transform.localPosition.z, 3);
 	}
 
+	// RotateTo turns the focus point to the yaw, keeping its pitch, then sends the message.
+	[Fact]
+	public void RotateToTurnsThenReports()
+	{
+		NewCameraControl c = Rig(30);
+		EventTouch.share().enabled = false;
+		c.RotateTo(90, new GameObject("manager").AddComponent<SceneManager>().gameObject, "EventTouchEnable");
+		for (int i = 0; i < 600 && !EventTouch.share().enabled; i++) Engine.Frame();
+		Assert.True(EventTouch.share().enabled);
+		Assert.True(Quaternion.Angle(Quaternion.Euler(0, 90, 0), c._focusPoint.rotation) < 0.5f);
+	}
+
 	[Theory]
 	[InlineData(0, -60, 0)]     // at the pan edge: yaw 0..180
 	[InlineData(0, 6000, 180)]

@@ -85,10 +85,12 @@ public class TextureTests : World
 		Px(m, 2, 2, b);
 	}
 
-	[Theory, InlineData(24), InlineData(32)]
-	public void TgaLoadsBgrPixelsRowsBottomUp(int bits)
+	// The image ID and a colour map of 24-bit entries come before the pixels.
+	[Theory, InlineData(24, 0, 0), InlineData(32, 3, 2)]
+	public void TgaLoadsBgrPixelsRowsBottomUp(int bits, int idLength, int mapLength)
 	{
-		var f = new byte[] { 0, 0, 2, 0, 0, 0, 0, 0, 0, 0, 0, 0, 2, 0, 2, 0, (byte)bits, 0 }.ToList();
+		var f = new byte[] { (byte)idLength, (byte)(mapLength > 0 ? 1 : 0), 2, 0, 0, (byte)mapLength, 0, 24, 0, 0, 0, 0, 2, 0, 2, 0, (byte)bits, 0 }.ToList();
+		f.AddRange(new byte[idLength + mapLength * 3]);
 		for (int i = 0; i < 4; i++)
 			f.AddRange(new byte[] { (byte)(10 + i), (byte)(50 + i), (byte)(90 + i), (byte)(130 + i) }.Take(bits / 8));
 		File.WriteAllBytes("a.tga", f.ToArray());

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -105,6 +106,21 @@ public class ToolTests : World
 		Engine.Click("Reset");
 		Frames(35);
 		Assert.Equal((Vector3.zero, 0f), (g.movingObj.position, g.camCtrl.x));
+	}
+
+	// Capture-all writes a file a view, named after it, and runs again from the first view.
+	[Fact]
+	public void CaptureAllWritesEachView()
+	{
+		PhotoGuideCapture g = Guide();
+		g.viewTransforms = Enumerable.Range(0, 10).Select(i => new GameObject("v" + i).transform).ToArray();
+		for (int run = 0; run < 2; run++)
+		{
+			foreach (string f in Directory.GetFiles(".")) File.Delete(f);
+			g.SendMessage("OnCaptureAll");
+			Frames(11);
+			Assert.Equal(10, Directory.GetFiles(".", "car_*.png").Length);
+		}
 	}
 
 	[Theory]
