@@ -295,15 +295,20 @@ public class PhotoGuideCapture : MonoBehaviour {
 		else {
 			Texture2D image = TextureUtils.CaptureScreenShot(1);
 			Texture2D underTexture = TextureUtils.Convert2TextureRGBA32(image, pattern, table);
+			Destroy(image);
 			if (addBackground) {
 				// The capture is converted first, and the background area is added to the
 				// converted texture.
 				Texture2D brush = new Texture2D(addBackground_width, addBackground_height);
+				Texture2D converted = underTexture;
 				underTexture = TextureUtils.AddBackgroundToTextures(addBackground_startX, addBackground_startY,
 				                                                         addBackground_width, addBackground_height,
 				                                                         addBackground_Color, underTexture);
+				Destroy(brush);
+				Destroy(converted);
 			}
 			TextureUtils.SaveTextureToFile(movingObj.name + ViewSuffix() + ".png", underTexture);
+			Destroy(underTexture);
 		}
 	}
 
