@@ -35,9 +35,8 @@ public class CarColored : MonoBehaviour
 		}
 	}
 
-	void AssignColor(Transform go, Color color)
+	void AssignColor(Transform obj, Color color)
 	{
-		Transform obj = go.transform;
 		int childCount = obj.childCount;
 		// One material is made per part and shared by all of its children, and each child needs a
 		// renderer.

@@ -51,7 +51,6 @@ public class PhotoGuideCapture : MonoBehaviour {
 		// becomes either the background colour or outsideColor.
 		pattern = new Color[]{new Color(1.0f,1.0f,1.0f,1.0f), new Color(0.0f,0.0f,0.0f,1.0f)};
 		if (addBackground == true) {
-			Texture2D background = new Texture2D(1,1,TextureFormat.ARGB32, false);
 			table = new Color[]{insideColor, addBackground_Color};
 		}
 		else {
@@ -299,12 +298,10 @@ public class PhotoGuideCapture : MonoBehaviour {
 			if (addBackground) {
 				// The capture is converted first, and the background area is added to the
 				// converted texture.
-				Texture2D brush = new Texture2D(addBackground_width, addBackground_height);
 				Texture2D converted = underTexture;
 				underTexture = TextureUtils.AddBackgroundToTextures(addBackground_startX, addBackground_startY,
 				                                                         addBackground_width, addBackground_height,
 				                                                         addBackground_Color, underTexture);
-				Destroy(brush);
 				Destroy(converted);
 			}
 			TextureUtils.SaveTextureToFile(movingObj.name + ViewSuffix() + ".png", underTexture);

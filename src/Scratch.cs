@@ -26,8 +26,7 @@ public class Scratch : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		try{
-			Texture2D __textureMask = (Texture2D)Resources.Load("FBX&Material/Car-Image/CurrentScratch",typeof(Texture2D));
-			_textureMask = __textureMask;
+			_textureMask = (Texture2D)Resources.Load("FBX&Material/Car-Image/CurrentScratch",typeof(Texture2D));
 		}
 		catch (Exception e) {
 			Debug.Log("exception : "+e);
@@ -89,7 +88,6 @@ public class Scratch : MonoBehaviour {
 				HeatMap.share().updateHeatMap(mesh,database);
 				
 				_pixelUVcoord = hit.textureCoord;
-				_pixelUVcoord.y = _pixelUVcoord.y;
 				// Recording must happen before drawPoint, because record reads the pixels as they
 				// were before painting. The circle reaches the corners of the square stamp.
 				changes.AddRange(record(des, (int)(source.width/2 * Mathf.Sqrt(2)) + 1, _pixelUVcoord, hit.collider.gameObject,databaseCheckTriangleScratch,database));

@@ -21,9 +21,6 @@ public class TestNormal : MonoBehaviour {
 		if (GUILayout.Button("Test \t\n")){
 			foreach(GameObject g in obj_Cube1){
 				Mesh currentMesh = g.GetComponent<MeshFilter>().mesh;
-				v_Verticles_Left = new Vector3[currentMesh.vertexCount];
-				v_Normal_Left = new Vector3[currentMesh.vertexCount];
-				
 				v_Verticles_Left = currentMesh.vertices;
 				v_Normal_Left = currentMesh.normals;
 				
