@@ -58,7 +58,7 @@ public class StatisticDamage : MonoBehaviour {
 	public float calculatePercent(Hashtable dent, string a, int allvertex){
 		if(dent[a]!= null){
 			float tmp = (int)dent[a];
-			float tmpPercent = (tmp * 100)/allvertex * 1.0f;
+			float tmpPercent = (tmp * 100)/allvertex;
 			return tmpPercent;
 		}else{
 			return 0;
@@ -170,10 +170,10 @@ public class StatisticDamage : MonoBehaviour {
 			Vector2 b = new Vector2(uv2.x * carTextureW, uv2.y * carTextureH);
 			Vector2 c = new Vector2(uv3.x * carTextureW, uv3.y * carTextureH);
 			
-			int boundary_left = (int)Mathf.Min(a.x, (int)Mathf.Min(b.x, c.x));
-			int boundary_right = (int)Mathf.Max(a.x, (int)Mathf.Max(b.x, c.x));
-			int boundary_bottom = (int)Mathf.Min(a.y, (int)Mathf.Min(b.y, c.y));
-			int boundary_top = (int)Mathf.Max(a.y, (int)Mathf.Max(b.y, c.y));
+			int boundary_left = (int)Mathf.Min(a.x, Mathf.Min(b.x, c.x));
+			int boundary_right = (int)Mathf.Max(a.x, Mathf.Max(b.x, c.x));
+			int boundary_bottom = (int)Mathf.Min(a.y, Mathf.Min(b.y, c.y));
+			int boundary_top = (int)Mathf.Max(a.y, Mathf.Max(b.y, c.y));
 			
 			
 			if(!insideTriangle(a, b, c, new Vector2((int)a.x, (int)a.y)))

@@ -206,8 +206,8 @@ public class TextureUtils{
 		Color[] rpixels = result.GetPixels (0);
 		// Reduces to 1 / targetWidth, so px % targetWidth maps to a UV in 0..1. For a 256-wide
 		// target the step is 1/256.
-		float incX = (1.0f / (float)source.width)*((float)source.width / (float)targetWidth);
-		float incY = (1.0f / (float)source.height)*((float)source.height / (float)targetHeight);
+		float incX = (1.0f / source.width)*((float)source.width / targetWidth);
+		float incY = (1.0f / source.height)*((float)source.height / targetHeight);
 		for (int px = 0; px < rpixels.Length; px++) {
 			// Integer division px / targetWidth gives the row; the float cast and Floor come after
 			// it.
