@@ -10,7 +10,7 @@ public class HeatMap : MonoBehaviour
 	static HeatMap _shareInstane;
 	public Material mat_HeatMap, mat_HeatMapScratch;
 	GameObject currentCar;
-	MeshRenderer[] tranformCar;
+	MeshRenderer[] carRenderers;
 	public bool _applyHeatMap = false;
 	Hashtable _orriginalMaterial;
 	DeformCar _deformCar;
@@ -130,7 +130,7 @@ public class HeatMap : MonoBehaviour
 		_sceneManager._resetBut.transform.FindChild("Background_HM").gameObject.SetActive(true);
 		_sceneManager._resetBut.transform.FindChild("Background").gameObject.SetActive(false);
 
-		foreach (MeshRenderer item in tranformCar) {
+		foreach (MeshRenderer item in carRenderers) {
 
 			// The shared materials are read, so no material instances are made only to be replaced.
 			if(item.sharedMaterials.Length > 1)
@@ -180,9 +180,9 @@ public class HeatMap : MonoBehaviour
 
 	public void  initCar(GameObject currentCar)
 	{
-		tranformCar = currentCar.GetComponentsInChildren<MeshRenderer>();
+		carRenderers = currentCar.GetComponentsInChildren<MeshRenderer>();
 		_orriginalMaterial = new Hashtable();
-		foreach (MeshRenderer item in tranformCar) {
+		foreach (MeshRenderer item in carRenderers) {
 			if(item.sharedMaterial == null)
 			{
 				Debug.LogError("Error" + item.name);
@@ -257,11 +257,11 @@ public class HeatMap : MonoBehaviour
 				Mesh mesh = item.GetComponent<MeshFilter>().mesh;
 				// Starting all vertices at white means "no damage", so updateHeatMap only needs to
 				// overwrite damaged indices.
-				Color32[] tangents = new Color32[mesh.vertexCount];
+				Color32[] colors = new Color32[mesh.vertexCount];
 				for (int i = 0; i <mesh.vertexCount; i++) {
-					tangents[i] = Color.white;
+					colors[i] = Color.white;
 				}
-				item.GetComponent<MeshFilter>().mesh.colors32 = tangents;
+				item.GetComponent<MeshFilter>().mesh.colors32 = colors;
 		}
 		Resources.UnloadUnusedAssets();
 	}
@@ -288,20 +288,20 @@ public class HeatMap : MonoBehaviour
 	/// </summary>
 	public void updateHeatMap(Mesh mesh, Hashtable hash)
 	{
-		Color32[] tangents = mesh.colors32;
+		Color32[] colors = mesh.colors32;
 		foreach (DictionaryEntry de in hash)
 		{
 			int val = (int)de.Value;
 			int index = (int)de.Key;
 			if(val == 0)
-				tangents[index] = new Color32(255,255,255, 255);
+				colors[index] = new Color32(255,255,255, 255);
 			else if(val == 1)
-				tangents[index] = new Color32(0,255,0, 0);
+				colors[index] = new Color32(0,255,0, 0);
 			else if(val == 2)
-				tangents[index] = new Color32(255,255,0, 0);
+				colors[index] = new Color32(255,255,0, 0);
 			else if(val == 3)
-				tangents[index] = new Color32(255,0,0, 0);
+				colors[index] = new Color32(255,0,0, 0);
 		}
-		mesh.colors32 = tangents;
+		mesh.colors32 = colors;
 	}
 }

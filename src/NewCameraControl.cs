@@ -220,8 +220,8 @@ public class NewCameraControl : MonoBehaviour {
 						isTranslate = false;
 						isRotate = true;
 					}else if(_focusPoint.eulerAngles.y > 180 && _focusPoint.eulerAngles.y <= 360){
-						float dor = Vector3.Dot(transform.right, Vector3.right);
-						if(Mathf.Abs(dor + 1) < 0.0001f){
+						float dot = Vector3.Dot(transform.right, Vector3.right);
+						if(Mathf.Abs(dot + 1) < 0.0001f){
 							isTranslate = true;
 							isRotate = false;
 						}else{
